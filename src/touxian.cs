@@ -1,0 +1,44 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public partial class touxian : MonoBehaviour
+{
+    public Sprite[] AvatarSprites;//头像列表
+    // Start is called before the first frame update
+    void Start()
+    {
+        // Each child named "tx1", "tx2" and so on gets AvatarSprites[n-1]; children with other
+        // names are left as they are.
+        foreach (Transform item in this.gameObject.transform.Find("txlb").transform)
+        {
+            for (int i = 0; i < AvatarSprites.Length; i++)
+            {
+                int xh = i + 1;
+                if (item.name == "tx" + xh)
+                {
+                    item.GetComponent<Image>().sprite = AvatarSprites[i];
+                }
+            }
+        }
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        // Runs every frame, so txxh must stay below AvatarSprites.Length or this indexing throws.
+        this.gameObject.transform.GetComponent<Image>().sprite = AvatarSprites[GameManager.Manager.txxh];
+    }
+    public void dakailb()
+    {
+        txym.SetActive(true);
+        // Moves the selection marker onto the entry at txxh, so lb must list the entries in the
+        // same order as AvatarSprites.
+        GameObject.Find("txlb").transform.Find("xxk").gameObject.transform.position = lb[GameManager.Manager.txxh].gameObject.transform.position;
+    }
+    public void guanbilb()
+    {
+        txym.SetActive(false);
+        // Closing the list is what saves the chosen avatar.
+        GameManager.Manager.gameObject.GetComponent<SaveManager>().SavaGame();
+    }
+}
