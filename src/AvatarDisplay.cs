@@ -12,13 +12,13 @@ public class AvatarDisplay : MonoBehaviour
         // avatar and the opponent name.
         if (IsWinSide == true)
         {
-            this.gameObject.transform.parent.transform.GetComponent<Image>().sprite = PlayerAvatarSprites[GameManager.Manager.txxh];
+            this.gameObject.transform.parent.transform.GetComponent<Image>().sprite = PlayerAvatarSprites[GameManager.Manager.SignalId];
             this.gameObject.GetComponent<Text>().text = GameManager.Manager.rwname;
         }
         else
         {
             this.gameObject.transform.parent.transform.GetComponent<Image>().sprite = PlayerAvatarSprites[Random.Range(0, PlayerAvatarSprites.Length)];
-            this.gameObject.GetComponent<Text>().text = GameManager.Manager.dfmz;
+            this.gameObject.GetComponent<Text>().text = GameManager.Manager.OpponentName;
         }
     }
 

@@ -26,7 +26,7 @@ public class AvatarOption : MonoBehaviour
     public void Select()
     {
         // Selection only updates txxh; saving happens when the list is closed.
-        GameManager.Manager.txxh = Index;
+        GameManager.Manager.SignalId = Index;
         GameObject.Find("txlb").transform.Find("xxk").gameObject.transform.position = this.gameObject.transform.position;
     }
 }

@@ -67,13 +67,13 @@ public class Ball : MonoBehaviour
     }
 
     /// <summary>
-    /// Sound plays for any hit except ground ("dm") when GameManager.Manager.sy is on.
+    /// Sound plays for any hit except ground ("dm") when GameManager.Manager.SoundOn is on.
     /// </summary>
     private void OnCollisionEnter(Collision collision)
     {
         if(collision.transform.tag != "dm")
         {
-            if (GameManager.Manager.sy)
+            if (GameManager.Manager.SoundOn)
             {
                 gameObject.GetComponent<AudioSource>().Play();
             }
@@ -98,7 +98,7 @@ public class Ball : MonoBehaviour
                     // The parent must hold an ObjectSpawner; it is asked to respawn a replacement.
                     collision.transform.parent.transform.GetComponent<ObjectSpawner>().StartDelayedSpawn();
                     Destroy(collision.gameObject,4f);
-                    GameManager.Manager.dffs++;                
+                    GameManager.Manager.OpponentWins++;                
                 }
             }
             if (!collision.transform.GetComponent<SpawnedObject>().IsWinner)
@@ -109,12 +109,12 @@ public class Ball : MonoBehaviour
                     collision.transform.GetComponent<BoxCollider>().enabled = false;
                     collision.transform.GetComponent<MeshRenderer>().enabled = false;
                     collision.transform.parent.transform.GetComponent<ObjectSpawner>().StartDelayedSpawn();
-                    if (GameManager.Manager.sy)
+                    if (GameManager.Manager.SoundOn)
                     {
                         collision.transform.GetComponent<AudioSource>().Play();
                     }
                     Destroy(collision.gameObject, 4f);
-                    GameManager.Manager.wffs++;
+                    GameManager.Manager.PlayerWins++;
                 }
                 if (!IsActiveSide)
                 {
@@ -139,8 +139,8 @@ public class Ball : MonoBehaviour
                 collision.transform.GetComponent<Rigidbody>().AddForce(direc * 100, ForceMode.VelocityChange);
                 collision.transform.GetComponent<BoxCollider>().enabled = false;
                 collision.transform.parent.transform.GetComponent<ObjectSpawner>().StartDelayedSpawn();
-                GameManager.Manager.dffs++;
-                GameManager.Manager.dfjf++;
+                GameManager.Manager.OpponentWins++;
+                GameManager.Manager.OpponentScore++;
                 Destroy(collision.gameObject,4f);
             }
             if (!collision.transform.GetComponent<SpawnedObject>().IsWinner)
@@ -154,8 +154,8 @@ public class Ball : MonoBehaviour
                 collision.transform.GetComponent<Rigidbody>().AddForce(direc * 100, ForceMode.VelocityChange);
                 collision.transform.GetComponent<BoxCollider>().enabled = false;
                 collision.transform.parent.transform.GetComponent<ObjectSpawner>().StartDelayedSpawn();
-                GameManager.Manager.wffs++;
-                GameManager.Manager.wfjf++;
+                GameManager.Manager.PlayerWins++;
+                GameManager.Manager.PlayerScore++;
                 Destroy(collision.gameObject,4f);
 
             }

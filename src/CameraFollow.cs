@@ -4,6 +4,7 @@ public partial class CameraFollow : MonoBehaviour
 {
     public float heightOffset;
     public float distanceBehind;
+    public GameObject player;
     // Start is called before the first frame update
     void Start()
     {

@@ -12,6 +12,14 @@ public partial class EnemyController : MonoBehaviour
     /// ydmdd.
     /// </summary>
     public float moveTimer=20f;
+    public GameObject youshou;
+    public GameObject qiu;
+    public GameObject wfqk;
+    public GameObject[] sjrqd;
+    private GameObject renqiumb;
+    private Vector3 jieqiuwz;
+    private Vector3 ydmdd;
+    private Vector3 fsfx;
     void Start()
     {
         

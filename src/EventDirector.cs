@@ -17,6 +17,9 @@ public partial class EventDirector : MonoBehaviour
     /// most one waits at a time.
     /// </summary>
     public bool IsEventScheduled;
+    public GameObject yyxzjm;
+    public GameObject wfltk;
+    public GameObject dfltk;
     void Awake()
     {
         Instance = this;
@@ -31,6 +34,7 @@ public partial class EventDirector : MonoBehaviour
             IsEventScheduled = true;
             StartCoroutine(DelayedBottomPanel1());
         }
+        StartCoroutine(RandomBottomMessages());
     }
     /// <summary>
     /// Four timed rolls, each after its own wait. Combined with the chances shown, the first wait

@@ -28,6 +28,8 @@ public class GameManager : MonoBehaviour
     public bool SoundOn=true;
     public int Experience;
     public string rwname=string.Empty;
+    public GameObject[] wfzk;
+    public GameObject[] dfzk;
 
     private void Awake()
     {

@@ -27,13 +27,13 @@ public class GoalTrigger : MonoBehaviour {
             {
                 other.transform.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 0);
                 other.transform.GetComponent<Rigidbody>().AddForce(Vector3.forward * 200, ForceMode.Impulse);
-                Manager.manager.DarkScore+=3;
+                Manager.manager.Networkdffs+=3;
                 StartCoroutine(ResetBallRoutine(other.gameObject));
                 Debug.Log("1110");
             }
             else
             {
-                Manager.manager.WhiteScore += 3;
+                Manager.manager.SyncedWhiteScore += 3;
                 other.transform.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 0);
                 other.transform.GetComponent<Rigidbody>().AddForce(-Vector3.forward * 200, ForceMode.Impulse);
                 StartCoroutine(ResetBallRoutine(other.gameObject));

@@ -23,6 +23,10 @@ public partial class LoadingScreen : MonoBehaviour
     public Text StatusText;
     public bool ispdr;
     public float speed = 30;
+    public GameObject[] wppdh;
+    public GameObject[] dppdh;
+    public GameObject dfbj;
+    public GameObject wfbj;
     // Start is called before the first frame update
     void Start()
     {
@@ -30,8 +34,8 @@ public partial class LoadingScreen : MonoBehaviour
         wfname.text = GameManager.Manager.rwname;
         // Chooses a random opponent name and saves it, so the result screen can show the same
         // name.
-        GameManager.Manager.dfmz = GameManager.Manager.gameObject.GetComponent<PlayerNames>().names[Random.Range(0, GameManager.Manager.gameObject.GetComponent<PlayerNames>().names.Length)];
-        dfname.text = GameManager.Manager.dfmz;
+        GameManager.Manager.OpponentName = GameManager.Manager.gameObject.GetComponent<PlayerNames>().names[Random.Range(0, GameManager.Manager.gameObject.GetComponent<PlayerNames>().names.Length)];
+        dfname.text = GameManager.Manager.OpponentName;
         GameManager.Manager.gameObject.GetComponent<SaveManager>().SavaGame() ;
         loadingSlider.value = 0;
         // The load only starts in the scene named "jzym"; anywhere else operation stays null and

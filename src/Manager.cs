@@ -12,6 +12,8 @@ public class Manager : NetworkBehaviour {
     [SyncVar]
     public int DarkScore;
     public Text fstext;
+    public GameObject[] wfzk;
+    public GameObject[] dfzk;
 
     void Start() {
         // The static reference is set in Start, so the last Manager to start wins. Spawners read

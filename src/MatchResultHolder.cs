@@ -19,6 +19,9 @@ public partial class MatchResultHolder : MonoBehaviour
     private int second;
     public Camera endCamera;
     public bool matchEnded;
+    public GameObject player;
+    public GameObject jsym;
+    public GameObject qiu;
     // Start is called before the first frame update
     void Start()
     {

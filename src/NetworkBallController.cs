@@ -82,8 +82,8 @@ public class NetworkBallController : NetworkBehaviour {
         if (collision.transform.tag == "Player")
         {
             // The ball takes the player's side on every contact, even when nobody catches it.
-            isRedTeam = collision.transform.GetComponent<ljplayer2>().dwf;
-            if (!collision.transform.GetComponent<ljplayer2>().naqiu)
+            isRedTeam = collision.transform.GetComponent<lwplayer>().IsPositiveSide;
+            if (!collision.transform.GetComponent<lwplayer>().HasBall)
             {
                 gameObject.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 0);
                 // The ball is placed 6 units further from z = 0 than the player. For example,
@@ -97,7 +97,7 @@ public class NetworkBallController : NetworkBehaviour {
                     gameObject.transform.position = new Vector3(collision.transform.position.x, gameObject.transform.position.y, collision.transform.position.z - 6);
                 }
                 
-                collision.transform.GetComponent<ljplayer2>().naqiu = true;
+                collision.transform.GetComponent<lwplayer>().HasBall = true;
                 attachedPlayer = collision.transform.gameObject;
                 // Recorded after the move so that Update keeps the ball pinned here.
                 lockedPosition = gameObject.transform.position;
@@ -116,7 +116,7 @@ public class NetworkBallController : NetworkBehaviour {
                 else if (!isRedTeam)
                 {
                     collision.transform.Find("pstx").gameObject.SetActive(true);
-                    Manager.manager.DarkScore += 1;
+                    Manager.manager.Networkdffs += 1;
                     // Hidden and non-colliding at once, but the object is only destroyed after 4
                     // seconds.
                     collision.transform.GetComponent<BoxCollider>().enabled = false;
@@ -136,7 +136,7 @@ public class NetworkBallController : NetworkBehaviour {
                     collision.transform.GetComponent<MeshRenderer>().enabled = false;
                     collision.transform.parent.transform.GetComponent<PieceSpawner>().Respawn();
                     Destroy(collision.gameObject, 4);
-                    Manager.manager.WhiteScore+=1;
+                    Manager.manager.SyncedWhiteScore+=1;
 
                 }
                 else if (!isRedTeam)
@@ -155,6 +155,32 @@ public class NetworkBallController : NetworkBehaviour {
         forceDirection = forceDirection.normalized;
         GetComponent<Rigidbody>().AddRelativeForce(forceDirection * 200, ForceMode.Impulse);
     }
+    /// <summary>
+    /// Records a catch as OnCollisionEnter does: the catcher's side, the hand that the throw aims
+    /// at, and the pinned point 6 units further from z = 0 than the catch point.
+    /// </summary>
+    public void CallCmdjieqiu(bool side, GameObject hand, Vector3 catchPoint)
+    {
+        isRedTeam = side;
+        gameObject.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 0);
+        if (catchPoint.z > 0)
+        {
+            lockedPosition = new Vector3(catchPoint.x, gameObject.transform.position.y, catchPoint.z + 6);
+        }
+        else
+        {
+            lockedPosition = new Vector3(catchPoint.x, gameObject.transform.position.y, catchPoint.z - 6);
+        }
+        attachedPlayer = hand;
+    }
+    /// <summary>
+    /// The release: the player no longer holds the ball, and the next Update launches it.
+    /// </summary>
+    public void CallCmdrenqiu(GameObject hand, GameObject player)
+    {
+        player.GetComponent<lwplayer>().HasBall = false;
+        launchRequested = true;
+    }
     private void OnTriggerEnter(Collider other)
     {
         Debug.Log(other.name);
@@ -165,14 +191,14 @@ public class NetworkBallController : NetworkBehaviour {
         if (name == "wfmenkuan")
         {
             Debug.Log("111");
-            Manager.manager.DarkScore += 3;
+            Manager.manager.Networkdffs += 3;
             gameObject.transform.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 0);
             StartCoroutine(GoalResetRoutine());
         }
         if (name == "dfmenkuan")
         {
             Debug.Log("111");
-            Manager.manager.WhiteScore += 3;
+            Manager.manager.SyncedWhiteScore += 3;
             gameObject.transform.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 0);
             StartCoroutine(GoalResetRoutine());
         }

@@ -14,6 +14,7 @@ public partial class ObjectSpawner : MonoBehaviour
     /// whichever array IsWinningSide selects.
     /// </summary>
     public int SpawnIndex = 0;
+    public GameObject zk;
     // Start is called before the first frame update
     void Start()
     {

@@ -7,6 +7,7 @@ public partial class PieceSpawner : MonoBehaviour
 {
     public bool IsPositiveSide;
     public int pieceIndex;
+    public GameObject zk;
     // Start is called before the first frame update
 
     void Start() {

@@ -11,6 +11,11 @@ public partial class PlayerController : MonoBehaviour
     /// </summary>
     public float holdThreshold=20;
     public int holdTicks=0;
+    public GameObject youshou;
+    public GameObject qiu;
+    public GameObject jiantou;
+    private Vector3 jieqiuwz;
+    private Vector3 fsfx;
     void Start()
     {
          

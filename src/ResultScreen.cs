@@ -15,22 +15,23 @@ public partial class ResultScreen : MonoBehaviour
     public Image ResultImage;
     public Sprite[] ResultBackgrounds;
     public Image BackgroundImage;
+    public GameObject jg;
     // Start is called before the first frame update
     void Start()
     {
         AdService.gg.UserOptToWatchAd();
         // The result string decides the branch; a value matching none of the three still fills in
         // names, levels and scores below.
-        if (jg.GetComponent<MatchResultHolder>().jg == "胜利")
+        if (jg.GetComponent<MatchResultHolder>().resultText == "胜利")
         {
             ResultImage.GetComponent<Image>().sprite = ResultSprites[0];
             BackgroundImage.GetComponent<Image>().sprite = ResultBackgrounds[0];
-            GameManager.Manager.jy += 10;
+            GameManager.Manager.Experience += 10;
             // Experience wraps at 100: for example 95 plus 10 gives 105, which becomes 5 with the
             // level raised by one.
-            if (GameManager.Manager.jy >= 100)
+            if (GameManager.Manager.Experience >= 100)
             {
-                GameManager.Manager.jy -= 100;
+                GameManager.Manager.Experience -= 100;
                 GameManager.Manager.dengji += 1;
             }
             ExpChangeTexts[0].text = "+10";
@@ -38,16 +39,16 @@ public partial class ResultScreen : MonoBehaviour
             // The opponent's experience bar is random and only for display.
             ExpSliders[1].GetComponent<Slider>().value = Random.Range(0.1f,0.9f);
         }
-        if (jg.GetComponent<MatchResultHolder>().jg == "失败")
+        if (jg.GetComponent<MatchResultHolder>().resultText == "失败")
         {
             ResultImage.GetComponent<Image>().sprite = ResultSprites[1];
             BackgroundImage.GetComponent<Image>().sprite = ResultBackgrounds[1];
-            GameManager.Manager.jy -= 5;
+            GameManager.Manager.Experience -= 5;
             // A loss below zero borrows from the previous level: 3 minus 5 gives -2, which becomes
             // 98. The level never drops below 0, but experience still wraps at level 0.
-            if (GameManager.Manager.jy < 0)
+            if (GameManager.Manager.Experience < 0)
             {
-                GameManager.Manager.jy = 100 + GameManager.Manager.jy;
+                GameManager.Manager.Experience = 100 + GameManager.Manager.Experience;
                 if (GameManager.Manager.dengji > 0)
                 {
                     GameManager.Manager.dengji -= 1;
@@ -56,7 +57,7 @@ public partial class ResultScreen : MonoBehaviour
             ExpChangeTexts[0].text = "-5";
             ExpChangeTexts[1].text = "+10";
         }
-        if (jg.GetComponent<MatchResultHolder>().jg == "平局")
+        if (jg.GetComponent<MatchResultHolder>().resultText == "平局")
         {
             ResultImage.GetComponent<Image>().sprite = ResultSprites[2];
             BackgroundImage.GetComponent<Image>().sprite = ResultBackgrounds[2];
@@ -64,7 +65,7 @@ public partial class ResultScreen : MonoBehaviour
         PlayerAvatarImages[0].GetComponent<Image>().sprite = TeamAvatarImages[0].GetComponent<Image>().sprite;
         PlayerAvatarImages[1].GetComponent<Image>().sprite = TeamAvatarImages[1].GetComponent<Image>().sprite;
         jsname[0].text =  GameManager.Manager.rwname ;
-        jsname[1].text =  GameManager.Manager.dfmz ;
+        jsname[1].text =  GameManager.Manager.OpponentName ;
         PlayerLevelTexts[0].text = "等级：" + GameManager.Manager.dengji.ToString();
         // The opponent's level is the player's level plus a value from -2 to 2, since the integer
         // Range excludes its upper bound.
@@ -76,12 +77,12 @@ public partial class ResultScreen : MonoBehaviour
         }
         PlayerLevelTexts[1].text = "等级：" + dfdj;
         // Divide by a float so the 0 to 100 experience value becomes a 0 to 1 slider value.
-        float jy = GameManager.Manager.jy/100f;
+        float jy = GameManager.Manager.Experience/100f;
         ExpSliders[0].GetComponent<Slider>().value = jy;
-        ScoreTexts[0].text = GameManager.Manager.wfjf.ToString();
-        ScoreTexts[1].text = GameManager.Manager.dfjf.ToString();
-        MatchCountTexts[0].text = GameManager.Manager.wfjq.ToString();
-        MatchCountTexts[1].text = GameManager.Manager.dfjq.ToString();
+        ScoreTexts[0].text = GameManager.Manager.PlayerScore.ToString();
+        ScoreTexts[1].text = GameManager.Manager.OpponentScore.ToString();
+        MatchCountTexts[0].text = GameManager.Manager.PlayerGoals.ToString();
+        MatchCountTexts[1].text = GameManager.Manager.OpponentGoals.ToString();
         // Saves after the experience and level changes above.
         GameManager.Manager.gameObject.GetComponent<SaveManager>().SavaGame();
     }

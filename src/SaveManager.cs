@@ -14,15 +14,15 @@ public class SaveManager : MonoBehaviour
     {
         Save save = new Save();
 
-        save.Coins = GameManager.Manager.jb;//金币
-        save.daguan = GameManager.Manager.daguan;//大关
-        save.MinorStage = GameManager.Manager.xiaoguan;//小关
-        save.SoundEnabled = GameManager.Manager.sy;//声音
-        save.AvatarIndex = GameManager.Manager.txxh;//头像序号
+        save.Coins = GameManager.Manager.Coins;//金币
+        save.MajorStage = GameManager.Manager.daguan;//大关
+        save.MinorStage = GameManager.Manager.SubStage;//小关
+        save.SoundEnabled = GameManager.Manager.SoundOn;//声音
+        save.AvatarIndex = GameManager.Manager.SignalId;//头像序号
         save.name = GameManager.Manager.rwname;//名字
-        save.dengji = GameManager.Manager.dengji;//等级
-        save.Title = GameManager.Manager.dfmz;//对方名字
-        save.Experience = GameManager.Manager.jy;//经验
+        save.Level = GameManager.Manager.dengji;//等级
+        save.Title = GameManager.Manager.OpponentName;//对方名字
+        save.Experience = GameManager.Manager.Experience;//经验
         return save;
     }
     public void SavaGame()//保存游戏
@@ -52,15 +52,15 @@ public class SaveManager : MonoBehaviour
             {
                 return;
             }
-            GameManager.Manager.jb = save.Coins;
-            GameManager.Manager.daguan = save.daguan;
-            GameManager.Manager.xiaoguan = save.MinorStage;
-            GameManager.Manager.sy = save.SoundEnabled;
-            GameManager.Manager.txxh = save.AvatarIndex;
+            GameManager.Manager.Coins = save.Coins;
+            GameManager.Manager.daguan = save.MajorStage;
+            GameManager.Manager.SubStage = save.MinorStage;
+            GameManager.Manager.SoundOn = save.SoundEnabled;
+            GameManager.Manager.SignalId = save.AvatarIndex;
             GameManager.Manager.rwname = save.name;
-            GameManager.Manager.dengji = save.dengji;
-            GameManager.Manager.dfmz = save.Title;
-            GameManager.Manager.jy = save.Experience;
+            GameManager.Manager.dengji = save.Level;
+            GameManager.Manager.OpponentName = save.Title;
+            GameManager.Manager.Experience = save.Experience;
         }
     }
 }

@@ -68,7 +68,7 @@ public partial class lwplayer : NetworkBehaviour {
             // ball still touching the figure would otherwise be caught again at once in
             // OnCollisionEnter.
             if (HasBall && Input.GetMouseButtonUp(0)) {
-                qiu.GetComponent<BallController>().CallCmdrenqiu(youshou, gameObject);
+                qiu.GetComponent<NetworkBallController>().CallCmdrenqiu(youshou, gameObject);
                 gameObject.GetComponent<BoxCollider>().enabled = false;
                 StartCoroutine(playerpz());
                 HasBall = false;
@@ -206,7 +206,7 @@ public partial class lwplayer : NetworkBehaviour {
 
             qiu = collision.gameObject;
             jieqiuwz = gameObject.transform.position;
-            qiu.GetComponent<BallController>().CallCmdjieqiu(IsPositiveSide, (youshou), (jieqiuwz));
+            qiu.GetComponent<NetworkBallController>().CallCmdjieqiu(IsPositiveSide, (youshou), (jieqiuwz));
 
 
         }
@@ -251,6 +251,19 @@ public partial class lwplayer : NetworkBehaviour {
     public int ZMinReset;
     public bool HasBall;
     public bool IsPositiveSide;
+    private GameObject youshou;
+    private GameObject jiantou;
+    private GameObject qiu;
+    private Vector3 jieqiuwz;
+    private Vector3 scdj;
+    private Vector3 jsylwz;
+    private Vector3 xzdj;
+    [SyncVar]
+    private Vector3 wjwz;
+    [SyncVar]
+    private Vector3 youswz;
+    [SyncVar]
+    private Vector3 qiuwz;
 
     private static int kCmdCmdSendToServer;
 

@@ -29,15 +29,15 @@ public class menkuan : MonoBehaviour
             if (IsAlternateScoring)
             {
                 other.transform.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 0);
-                GameManager.Manager.dffs += 3;
-                GameManager.Manager.dfjq++;
+                GameManager.Manager.OpponentWins += 3;
+                GameManager.Manager.OpponentGoals++;
                 StartCoroutine(ServeBall(other.gameObject));
 
             }
             else
             {
-                GameManager.Manager.wffs += 3;
-                GameManager.Manager.wfjq++;
+                GameManager.Manager.PlayerWins += 3;
+                GameManager.Manager.PlayerGoals++;
                 other.transform.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 0);
                 StartCoroutine(ServeBall(other.gameObject));
             }

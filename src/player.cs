@@ -4,6 +4,9 @@ using UnityEngine.UI;
 public partial class player : MonoBehaviour
 {
     public Camera GameCamera;
+    private Vector3 scdj;
+    private Vector3 jsylwz;
+    private Vector3 xzdj;
     /// <summary>
     /// Each frame: snap the paddle back to height -13.28 if it leaves the y range 0 to -20, then
     /// drag it across surfaces tagged "djc" and clamp it to the field.

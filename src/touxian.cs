@@ -4,6 +4,8 @@ using UnityEngine.UI;
 public partial class touxian : MonoBehaviour
 {
     public Sprite[] AvatarSprites;//头像列表
+    public GameObject txym;
+    public GameObject[] lb;
     // Start is called before the first frame update
     void Start()
     {
@@ -26,14 +28,14 @@ public partial class touxian : MonoBehaviour
     void Update()
     {
         // Runs every frame, so txxh must stay below AvatarSprites.Length or this indexing throws.
-        this.gameObject.transform.GetComponent<Image>().sprite = AvatarSprites[GameManager.Manager.txxh];
+        this.gameObject.transform.GetComponent<Image>().sprite = AvatarSprites[GameManager.Manager.SignalId];
     }
     public void dakailb()
     {
         txym.SetActive(true);
         // Moves the selection marker onto the entry at txxh, so lb must list the entries in the
         // same order as AvatarSprites.
-        GameObject.Find("txlb").transform.Find("xxk").gameObject.transform.position = lb[GameManager.Manager.txxh].gameObject.transform.position;
+        GameObject.Find("txlb").transform.Find("xxk").gameObject.transform.position = lb[GameManager.Manager.SignalId].gameObject.transform.position;
     }
     public void guanbilb()
     {
