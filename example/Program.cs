@@ -216,5 +216,15 @@ public static class Program
     static void Triangulate()
     {
         Console.WriteLine("== Poly2Tri");
+        TriangulationPoint[] Points(params double[] xy) => Enumerable.Range(0, xy.Length / 2).Select(i => new TriangulationPoint(xy[2 * i], xy[2 * i + 1])).ToArray();
+        var arrow = new Polygon(Points(0, 0, 4, 0, 4, 4, 2, 1, 0, 4));
+        P2T.Triangulate(arrow);
+        Console.WriteLine($"Concave polygon, {arrow.Points.Count} corners: {string.Join(" | ", arrow.Triangles)}");
+        var set = new PolygonSet(new[] { new Polygon(Points(0, 0, 1, 0, 1, 1, 0, 1)), new Polygon(Points(5, 5, 7, 5, 6, 7)) });
+        P2T.Triangulate(set);
+        Console.WriteLine($"Polygon set: {string.Join(", ", set.Polygons.Select(p => p.Triangles.Count + " triangles"))}");
+        var points = new PointSet(Points(0, 0, 3, 0, 0, 3, 3, 3, 1, 1, 2, 2.5));
+        P2T.Triangulate(points);
+        Console.WriteLine($"Point set, {points.Points.Count} points: {string.Join(" | ", points.Triangles)}");
     }
 }
