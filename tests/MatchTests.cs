@@ -113,7 +113,29 @@ public class MatchTests
         Assert.True(enemy.hasBall);
         Assert.Equal(-9.68f, Ball.transform.position.y, 3);
         Assert.True(Engine.RunUntil(() => !enemy.hasBall, 200));
-        Assert.True(Ball.GetComponent<Rigidbody>().velocity.z > 100);
+        var (from, direction) = (Ball.transform.position, Ball.GetComponent<Rigidbody>().velocity.normalized);
+        Assert.Contains(Gm.wfzk.Concat(enemy.sjrqd).Append(enemy.wfqk), t => Vector3.Dot((t.transform.position - from).normalized, direction) > 0.999f);
+    }
+
+    [Fact]
+    public void OpponentSometimesHoldsLongerAfterThePlayerHeldTheBall()
+    {
+        var delays = new System.Collections.Generic.HashSet<int>();
+        for (int seed = 0; seed < 8; seed++)
+        {
+            OpenMatch();
+            Random.InitState(seed);
+            var enemy = GameObject.Find("dr").GetComponent<EnemyController>();
+            var pc = GameObject.Find("player").GetComponent<PlayerController>();
+            pc.holdTicks = 4;
+            Program.Send(Ball, enemy.transform.position + new Vector3(0, 3.6f, 1), enemy.transform.position + new Vector3(0, 3.6f, 0));
+            float caught = Time.time;
+            Engine.Frame();
+            Assert.True(Engine.RunUntil(() => !enemy.hasBall, 600));
+            delays.Add((int)System.Math.Round(Time.time - caught));
+            Assert.Equal(0, pc.holdTicks);
+        }
+        Assert.Equal(new[] { 1, 7 }, delays.OrderBy(d => d));
     }
 
     [Fact]
