@@ -157,7 +157,7 @@ public static class Program
         Console.WriteLine($"Avatars: {rs.PlayerAvatarImages[0].sprite} '{Text("mz")}' vs {rs.PlayerAvatarImages[1].sprite}");
         GameManager.Manager.ReturnToMenu();
         Engine.Frames(2);
-        Console.WriteLine($"Back in the menu: {Text("dj")}, experience bar {Find<Slider>("jyt").value:F2}");
+        Console.WriteLine($"Back in the menu: {Text("dj")}, experience bar {Find<Slider>("jyt").value:F2}, avatar {Find<Image>("tx").sprite}, name '{Find<InputField>("srk").text}'");
     }
 
     static void Network()
