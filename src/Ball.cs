@@ -97,6 +97,10 @@ public class Ball : MonoBehaviour
                     collision.transform.GetComponent<MeshRenderer>().enabled = false;
                     // The parent must hold an ObjectSpawner; it is asked to respawn a replacement.
                     collision.transform.parent.transform.GetComponent<ObjectSpawner>().StartDelayedSpawn();
+                    if (GameManager.Manager.SoundOn)
+                    {
+                        collision.transform.GetComponent<AudioSource>().Play();
+                    }
                     Destroy(collision.gameObject,4f);
                     GameManager.Manager.OpponentWins++;                
                 }

@@ -81,6 +81,11 @@ public partial class EnemyController : MonoBehaviour
                         {
                             renqiumb=GameManager.Manager.wfzk[Random.Range(0,GameManager.Manager.wfzk.Length)];
                         }
+                        else
+                        {
+                            renqiumb=sjrqd[Random.Range(0,sjrqd.Length)].gameObject;
+                            break;
+                        }
                         Ray ray=new Ray(qiu.transform.position,renqiumb.transform.position-qiu.transform.position);
                         RaycastHit hit;
                         // -1025 is ~(1 << 10), so the ray hits every layer except layer 10.

@@ -49,8 +49,9 @@ public partial class MatchResultHolder : MonoBehaviour
         }
     }
     /// <summary>
-    /// Ticks once a second. At 0, LoadScene decides the result by score. Display example: 75 gives
-    /// "01:15" and 5 gives "00:05". The leading "0" assumes fewer than 10 minutes.
+    /// Ticks once a second. At 0, LoadScene decides the result by score unless the match has
+    /// already ended. Display example: 75 gives "01:15" and 5 gives "00:05". The leading "0"
+    /// assumes fewer than 10 minutes.
     /// </summary>
     public IEnumerator startTime()
     {
@@ -59,7 +60,7 @@ public partial class MatchResultHolder : MonoBehaviour
             yield return new WaitForSeconds(1);
             TotalTime--;
             TimeText.text="Time:"+TotalTime;
-            if(TotalTime<=0)
+            if(TotalTime<=0&&matchEnded==false)
             {
                 LoadScene();
             }

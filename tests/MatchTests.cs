@@ -115,6 +115,14 @@ public class MatchTests
         Assert.True(Engine.RunUntil(() => !enemy.hasBall, 200));
         var (from, direction) = (Ball.transform.position, Ball.GetComponent<Rigidbody>().velocity.normalized);
         Assert.Contains(Gm.wfzk.Concat(enemy.sjrqd).Append(enemy.wfqk), t => Vector3.Dot((t.transform.position - from).normalized, direction) > 0.999f);
+
+        // With no pieces on the player's side, the opponent still throws.
+        Gm.wfzk = new GameObject[0];
+        Engine.Frames(40);
+        Program.Send(Ball, enemy.transform.position + new Vector3(0, 3.6f, 1), enemy.transform.position + new Vector3(0, 3.6f, 0));
+        Engine.Frame();
+        Assert.True(Engine.RunUntil(() => !enemy.hasBall, 200));
+        Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]
@@ -211,6 +219,12 @@ public class MatchTests
         Assert.True(player.transform.Find("rwyh").GetComponent<ParticleSystem>().isPlaying);
         Assert.True(holder.jsym.activeSelf && holder.endCamera.enabled && !holder.qiu.activeSelf);
         Assert.False(player.GetComponent<PlayerController>().enabled || player.GetComponent<player>().enabled);
+
+        // The clock running out later does not decide the match again.
+        (Gm.OpponentWins, holder.TotalTime) = (holder.WinTarget + 5, 1);
+        Engine.Frames(62);
+        Assert.Equal("胜利", holder.resultText);
+        Assert.False(player.GetComponent<Animator>().GetBool("sb"));
     }
 
     [Fact]
