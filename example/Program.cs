@@ -47,7 +47,7 @@ public static class Program
         SceneManager.LoadScene(0);
         Engine.Frames(2);
         var gm = GameManager.Manager;
-        Console.WriteLine($"Saved progress: coins {gm.Coins}, stages {gm.daguan}-{gm.SubStage}, sound {gm.SoundOn}, avatar {gm.SignalId}, name '{gm.rwname}', level {gm.dengji}, experience {gm.Experience}, last opponent '{gm.OpponentName}'");
+        Console.WriteLine($"Saved progress: coins {gm.Coins}, stages {gm.daguan}-{gm.SubStage}, sound {gm.SoundOn}, avatar {gm.AvatarIndex}, name '{gm.rwname}', level {gm.dengji}, experience {gm.Experience}, last opponent '{gm.OpponentName}'");
         Console.WriteLine($"{Text("dj")}, experience bar {Find<Slider>("jyt").value:F2}; start button at {Find<RectTransform>("ksyx").anchoredPosition} scale {GameObject.Find("ksyx").transform.localScale}");
         for (int i = 0; i < 2; i++)
         {

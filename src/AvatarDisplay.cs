@@ -12,7 +12,7 @@ public class AvatarDisplay : MonoBehaviour
         // avatar and the opponent name.
         if (IsWinSide == true)
         {
-            this.gameObject.transform.parent.transform.GetComponent<Image>().sprite = PlayerAvatarSprites[GameManager.Manager.SignalId];
+            this.gameObject.transform.parent.transform.GetComponent<Image>().sprite = PlayerAvatarSprites[GameManager.Manager.AvatarIndex];
             this.gameObject.GetComponent<Text>().text = GameManager.Manager.rwname;
         }
         else

@@ -25,8 +25,8 @@ public class AvatarOption : MonoBehaviour
     }
     public void Select()
     {
-        // Selection only updates txxh; saving happens when the list is closed.
-        GameManager.Manager.SignalId = Index;
+        // Selection only updates AvatarIndex; saving happens when the list is closed.
+        GameManager.Manager.AvatarIndex = Index;
         GameObject.Find("txlb").transform.Find("xxk").gameObject.transform.position = this.gameObject.transform.position;
     }
 }

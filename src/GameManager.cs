@@ -20,7 +20,7 @@ public class GameManager : MonoBehaviour
     public int OpponentGoals;
     public Text jbstext;
     public int Coins;
-    public int SignalId=0;
+    public int AvatarIndex=0;
     public int dengji;
     public string OpponentName;
     public int daguan=1;

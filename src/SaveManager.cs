@@ -18,7 +18,7 @@ public class SaveManager : MonoBehaviour
         save.MajorStage = GameManager.Manager.daguan;//大关
         save.MinorStage = GameManager.Manager.SubStage;//小关
         save.SoundEnabled = GameManager.Manager.SoundOn;//声音
-        save.AvatarIndex = GameManager.Manager.SignalId;//头像序号
+        save.AvatarIndex = GameManager.Manager.AvatarIndex;//头像序号
         save.name = GameManager.Manager.rwname;//名字
         save.Level = GameManager.Manager.dengji;//等级
         save.Title = GameManager.Manager.OpponentName;//对方名字
@@ -56,7 +56,7 @@ public class SaveManager : MonoBehaviour
             GameManager.Manager.daguan = save.MajorStage;
             GameManager.Manager.SubStage = save.MinorStage;
             GameManager.Manager.SoundOn = save.SoundEnabled;
-            GameManager.Manager.SignalId = save.AvatarIndex;
+            GameManager.Manager.AvatarIndex = save.AvatarIndex;
             GameManager.Manager.rwname = save.name;
             GameManager.Manager.dengji = save.Level;
             GameManager.Manager.OpponentName = save.Title;

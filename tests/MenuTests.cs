@@ -35,14 +35,14 @@ public class MenuTests
 
         tx.lb[2].GetComponent<AvatarOption>().Select();
         Engine.Frame();
-        Assert.Equal(2, GameManager.Manager.SignalId);
+        Assert.Equal(2, GameManager.Manager.AvatarIndex);
         Assert.Equal(tx.lb[2].transform.position, GameObject.Find("xxk").transform.position);
         Assert.Equal("avatar3", Game.Find<Image>("tx").sprite.name);
         tx.guanbilb();
         Assert.False(tx.txym.activeSelf);
 
         Game.Reload(0);
-        Assert.Equal(2, GameManager.Manager.SignalId);
+        Assert.Equal(2, GameManager.Manager.AvatarIndex);
         Assert.Equal("avatar3", Game.Find<Image>("tx").sprite.name);
     }
 

@@ -10,7 +10,7 @@ public class ResultTests
     {
         Game.Open(0);
         var gm = GameManager.Manager;
-        (gm.dengji, gm.Experience, gm.rwname, gm.SignalId) = (level, experience, "Ann", 1);
+        (gm.dengji, gm.Experience, gm.rwname, gm.AvatarIndex) = (level, experience, "Ann", 1);
         gm.GetComponent<SaveManager>().SavaGame();
         Game.Reload(1);
         var holder = Game.Find<MatchResultHolder>("js");

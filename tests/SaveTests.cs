@@ -14,7 +14,7 @@ public class SaveTests
         gm.daguan = 3;
         gm.SubStage = 2;
         gm.SoundOn = false;
-        gm.SignalId = 2;
+        gm.AvatarIndex = 2;
         gm.rwname = "Ann";
         gm.dengji = 4;
         gm.OpponentName = "Bob";
@@ -24,7 +24,7 @@ public class SaveTests
         Game.Reload(0);
         gm = GameManager.Manager;
         Assert.Equal((120, 3, 2, false, 2, "Ann", 4, "Bob", 55),
-            (gm.Coins, gm.daguan, gm.SubStage, gm.SoundOn, gm.SignalId, gm.rwname, gm.dengji, gm.OpponentName, gm.Experience));
+            (gm.Coins, gm.daguan, gm.SubStage, gm.SoundOn, gm.AvatarIndex, gm.rwname, gm.dengji, gm.OpponentName, gm.Experience));
         Assert.Empty(Engine.Exceptions);
     }
 
