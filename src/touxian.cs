@@ -27,14 +27,15 @@ public partial class touxian : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Runs every frame, so AvatarIndex must stay below AvatarSprites.Length or this indexing throws.
+        // Runs every frame, so AvatarIndex must stay below AvatarSprites.Length or this indexing
+        // throws.
         this.gameObject.transform.GetComponent<Image>().sprite = AvatarSprites[GameManager.Manager.AvatarIndex];
     }
     public void dakailb()
     {
         txym.SetActive(true);
-        // Moves the selection marker onto the entry at AvatarIndex, so lb must list the entries in the
-        // same order as AvatarSprites.
+        // Moves the selection marker onto the entry at AvatarIndex, so lb must list the entries in
+        // the same order as AvatarSprites.
         GameObject.Find("txlb").transform.Find("xxk").gameObject.transform.position = lb[GameManager.Manager.AvatarIndex].gameObject.transform.position;
     }
     public void guanbilb()
