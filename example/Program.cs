@@ -72,7 +72,7 @@ public static class Program
 
     static void Loading()
     {
-        Console.WriteLine($"== Loading ({SceneManager.GetActiveScene().name}), next match scene {Globe.nextSceneName}");
+        Console.WriteLine($"== Loading ({SceneManager.GetActiveScene().name}), next match scene {Globe.nextSceneIndex}");
         Engine.Frame();
         Console.WriteLine($"{Text("wfmz")} vs {Text("dfmz")}");
         int shown = -10;

@@ -102,7 +102,7 @@ public class GameManager : MonoBehaviour
     {
         gameObject.GetComponent<SaveManager>().SavaGame();
         // The integer Random.Range excludes the upper bound, so the value is between 1 and 9.
-        Globe.nextSceneName=Random.Range(1,10);
+        Globe.nextSceneIndex=Random.Range(1,10);
         UnityEngine.SceneManagement.SceneManager.LoadScene("jzym");
     }
     public void ToggleSound()

@@ -6,9 +6,9 @@ using UnityEngine.SceneManagement;
 public class Globe
 {
     /// <summary>
-    /// A build index passed to LoadSceneAsync, even though the name says otherwise.
+    /// The build index of the match scene that LoadSceneAsync loads next.
     /// </summary>
-    public static int nextSceneName;
+    public static int nextSceneIndex;
 }
 
 public partial class LoadingScreen : MonoBehaviour
@@ -47,7 +47,7 @@ public partial class LoadingScreen : MonoBehaviour
     }
     IEnumerator AsyncLoading()
     {
-        operation = SceneManager.LoadSceneAsync(Globe.nextSceneName);
+        operation = SceneManager.LoadSceneAsync(Globe.nextSceneIndex);
         // Activation is held back so the bar and the pairing animation can finish first.
         operation.allowSceneActivation = false;
         yield return operation;

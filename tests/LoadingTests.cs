@@ -15,7 +15,7 @@ public class LoadingTests
         var opponent = GameManager.Manager.OpponentName;
         Assert.Contains(opponent, GameManager.Manager.GetComponent<PlayerNames>().names);
         Assert.Equal(("Ann", opponent), (Game.Find<Text>("wfmz").text, Game.Find<Text>("dfmz").text));
-        int next = Globe.nextSceneName;
+        int next = Globe.nextSceneIndex;
 
         Assert.True(Engine.RunUntil(() => Game.Find<Text>("bfb").text == "100%", 1000));
         Engine.Frame();

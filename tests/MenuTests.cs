@@ -99,7 +99,7 @@ public class MenuTests
         GameManager.Manager.StartGame();
         Engine.Frame();
         Assert.Equal("jzym", SceneManager.GetActiveScene().name);
-        Assert.InRange(Globe.nextSceneName, 1, 9);
+        Assert.InRange(Globe.nextSceneIndex, 1, 9);
         Assert.Equal(7, GameManager.Manager.Coins);
     }
 }
