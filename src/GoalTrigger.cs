@@ -27,7 +27,7 @@ public class GoalTrigger : MonoBehaviour {
             {
                 other.transform.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 0);
                 other.transform.GetComponent<Rigidbody>().AddForce(Vector3.forward * 200, ForceMode.Impulse);
-                Manager.manager.Networkdffs+=3;
+                Manager.manager.SyncedDarkScore+=3;
                 StartCoroutine(ResetBallRoutine(other.gameObject));
                 Debug.Log("1110");
             }

@@ -48,7 +48,7 @@ public class Manager : NetworkBehaviour {
         }
     }
 
-    public int Networkdffs {
+    public int SyncedDarkScore {
         get {
             return DarkScore;
         }

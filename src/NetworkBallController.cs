@@ -116,7 +116,7 @@ public class NetworkBallController : NetworkBehaviour {
                 else if (!isRedTeam)
                 {
                     collision.transform.Find("pstx").gameObject.SetActive(true);
-                    Manager.manager.Networkdffs += 1;
+                    Manager.manager.SyncedDarkScore += 1;
                     // Hidden and non-colliding at once, but the object is only destroyed after 4
                     // seconds.
                     collision.transform.GetComponent<BoxCollider>().enabled = false;
@@ -191,7 +191,7 @@ public class NetworkBallController : NetworkBehaviour {
         if (name == "wfmenkuan")
         {
             Debug.Log("111");
-            Manager.manager.Networkdffs += 3;
+            Manager.manager.SyncedDarkScore += 3;
             gameObject.transform.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 0);
             StartCoroutine(GoalResetRoutine());
         }

@@ -138,12 +138,12 @@ public class NetworkTests
         OpenMatch();
         var manager = Manager.manager;
         manager.SyncedWhiteScore = -2;
-        manager.Networkdffs = 300;
+        manager.SyncedDarkScore = 300;
         var whole = Copy<Manager>(manager, true);
         Assert.Equal((-2, 300), (whole.WhiteScore, whole.DarkScore));
 
         manager.syncVarDirtyBits = 0;
-        manager.Networkdffs = 301;
+        manager.SyncedDarkScore = 301;
         var update = Copy<Manager>(manager, false);
         Assert.Equal((0, 301), (update.WhiteScore, update.DarkScore));
         manager.syncVarDirtyBits = 0;
