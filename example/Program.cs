@@ -177,7 +177,7 @@ public static class Program
         Engine.RunUntil(() => host.HasBall, 60);
         Input.SetMouse(new Vector3(-10, 25, 0), true);
         Engine.Frames(10);
-        Console.WriteLine($"Caught: ball pinned at {qiu.transform.position}, ball's side red {qiu.GetComponent<NetworkBallController>().isRedTeam}");
+        Console.WriteLine($"Caught: ball pinned at {qiu.transform.position}, ball on the +z side {qiu.GetComponent<NetworkBallController>().isPositiveSide}");
         Input.SetMouse(new Vector3(-10, 25, 0), false);
         Engine.Frames(2);
         Console.WriteLine($"Thrown: velocity {qiu.GetComponent<Rigidbody>().velocity}");

@@ -50,11 +50,11 @@ public class GoalTrigger : MonoBehaviour {
 
         if (Random.Range(0, 2) == 0)
         {
-            ball.GetComponent<NetworkBallController>().isRedTeam = false;
+            ball.GetComponent<NetworkBallController>().isPositiveSide = false;
         }
         else
         {
-            ball.GetComponent<NetworkBallController>().isRedTeam = true;
+            ball.GetComponent<NetworkBallController>().isPositiveSide = true;
         }
         yield return new WaitForSeconds(2);
         ball.transform.GetComponent<Rigidbody>().velocity=new Vector3(0,0,0);

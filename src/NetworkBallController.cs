@@ -8,7 +8,7 @@ using UnityEngine.Networking;
 /// goals. The SyncVar fields carry server-side values to clients.
 /// </summary>
 public class NetworkBallController : NetworkBehaviour {
-    [SyncVar] public bool isRedTeam;//所属一方
+    [SyncVar] public bool isPositiveSide;//所属一方
     [SyncVar] public Vector3 forceDirection;//发射方向
     [SyncVar] public GameObject attachedPlayer;//触发的物体(玩家头)
     [SyncVar] public Vector3 lockedPosition;//头所在位置
@@ -28,11 +28,11 @@ public class NetworkBallController : NetworkBehaviour {
         // and 1.
         if (Random.Range(0, 2) == 0)
         {
-            isRedTeam = false;
+            isPositiveSide = false;
         }
         else
         {
-            isRedTeam = true;
+            isPositiveSide = true;
             gameObject.transform.GetComponent<MeshRenderer>().material.color = new Color (0/255.0f, 56/ 255.0f, 1,1);
         }
         yield return new WaitForSeconds (2);
@@ -82,7 +82,7 @@ public class NetworkBallController : NetworkBehaviour {
         if (collision.transform.tag == "Player")
         {
             // The ball takes the player's side on every contact, even when nobody catches it.
-            isRedTeam = collision.transform.GetComponent<lwplayer>().IsPositiveSide;
+            isPositiveSide = collision.transform.GetComponent<lwplayer>().IsPositiveSide;
             if (!collision.transform.GetComponent<lwplayer>().HasBall)
             {
                 gameObject.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 0);
@@ -105,15 +105,15 @@ public class NetworkBallController : NetworkBehaviour {
         }
         if (collision.transform.tag == "zk")
         {
-            // A piece with IsWinner true falls only to a ball with isRedTeam false and adds to
-            // DarkScore. The others fall only to isRedTeam true and add to WhiteScore.
+            // A piece with IsWinner true falls only to a ball with isPositiveSide false and adds to
+            // DarkScore. The others fall only to isPositiveSide true and add to WhiteScore.
             if (collision.transform.GetComponent<SpawnedObject>().IsWinner)
             {
-                if (isRedTeam)
+                if (isPositiveSide)
                 {
                     return;
                 }
-                else if (!isRedTeam)
+                else if (!isPositiveSide)
                 {
                     collision.transform.Find("pstx").gameObject.SetActive(true);
                     Manager.manager.SyncedDarkScore += 1;
@@ -129,7 +129,7 @@ public class NetworkBallController : NetworkBehaviour {
 
             if (!collision.transform.GetComponent<SpawnedObject>().IsWinner)
             {
-                if (isRedTeam)
+                if (isPositiveSide)
                 {
                     collision.transform.Find("pstx").gameObject.SetActive(true);
                     collision.transform.GetComponent<BoxCollider>().enabled = false;
@@ -139,7 +139,7 @@ public class NetworkBallController : NetworkBehaviour {
                     Manager.manager.SyncedWhiteScore+=1;
 
                 }
-                else if (!isRedTeam)
+                else if (!isPositiveSide)
                 {
                     return;
                 }
@@ -161,7 +161,7 @@ public class NetworkBallController : NetworkBehaviour {
     /// </summary>
     public void CallCmdjieqiu(bool side, GameObject hand, Vector3 catchPoint)
     {
-        isRedTeam = side;
+        isPositiveSide = side;
         gameObject.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 0);
         if (catchPoint.z > 0)
         {

@@ -50,7 +50,7 @@ public class NetworkTests
         Program.Send(Ball, Host.transform.position + new Vector3(0, 2, -1), Host.transform.position);
         Input.SetMouse(new Vector3(0, 30, 0), true);
         Engine.Frames(5);
-        Assert.True(Host.HasBall && ball.isRedTeam);
+        Assert.True(Host.HasBall && ball.isPositiveSide);
         Assert.Equal(Host.transform.position.z + 6, Ball.transform.position.z, 3);
         Assert.Equal(Host.transform.position.z + 6, ball.lockedPosition.z, 3);
 
@@ -68,7 +68,7 @@ public class NetworkTests
         var ball = Ball.GetComponent<NetworkBallController>();
         var hand = Other.transform.Find("Armature").gameObject;
         ball.CallCmdjieqiu(false, hand, Other.transform.position);
-        Assert.Equal((false, hand), (ball.isRedTeam, ball.attachedPlayer));
+        Assert.Equal((false, hand), (ball.isPositiveSide, ball.attachedPlayer));
         Assert.Equal((0f, -36f), (ball.lockedPosition.x, ball.lockedPosition.z));
         Engine.Frame();
         Assert.Equal(-36, Ball.transform.position.z, 3);
@@ -91,7 +91,7 @@ public class NetworkTests
         var (own, other) = (manager.wfzk[0], manager.dfzk[0]);
         foreach (var piece in new[] { own, other })
         {
-            ball.isRedTeam = true;
+            ball.isPositiveSide = true;
             Program.Send(Ball, piece.transform.position + new Vector3(0, 2, 4), piece.transform.position);
             Engine.Frames(5);
         }
