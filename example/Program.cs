@@ -113,8 +113,8 @@ public static class Program
         Input.SetMouse(new Vector3(15, 32, 0), false);
         Engine.Frame();
         Console.WriteLine($"Thrown: velocity {qiu.GetComponent<Rigidbody>().velocity}");
-        Engine.RunUntil(() => gm.PlayerWins > 0 || enemy.hasBall, 120);
-        Console.WriteLine($"The throw knocked down a block: player {gm.PlayerWins}, opponent {gm.OpponentWins}");
+        Engine.RunUntil(() => gm.PlayerPoints > 0 || enemy.hasBall, 120);
+        Console.WriteLine($"The throw knocked down a block: player {gm.PlayerPoints}, opponent {gm.OpponentPoints}");
 
         Engine.Frames(300);
         Send(qiu, enemy.transform.position + new Vector3(0, 3.6f, 10), enemy.transform.position + new Vector3(0, 3.6f, 0));
@@ -130,11 +130,11 @@ public static class Program
             ball.IsActiveSide = side;
             Send(qiu, target.transform.position + new Vector3(0, 3.6f, side ? 15 : -15), target.transform.position + new Vector3(0, 3.6f, 0));
             Engine.Frames(20);
-            Console.WriteLine($"Ball of the {(side ? "player" : "opponent")} hit {target.name}: player {gm.PlayerWins} (figures {gm.PlayerScore}), opponent {gm.OpponentWins} (figures {gm.OpponentScore})");
+            Console.WriteLine($"Ball of the {(side ? "player" : "opponent")} hit {target.name}: player {gm.PlayerPoints} (figures {gm.PlayerScore}), opponent {gm.OpponentPoints} (figures {gm.OpponentScore})");
         }
         Send(qiu, new Vector3(0, -9.68f, -40), new Vector3(0, -9.68f, -60));
         Engine.Frames(30);
-        Console.WriteLine($"Goal: player {gm.PlayerWins}, goals {gm.PlayerGoals}:{gm.OpponentGoals}; HUD {Text("wfdf")} / {Text("dfdf")}, time {Text("sj")}");
+        Console.WriteLine($"Goal: player {gm.PlayerPoints}, goals {gm.PlayerGoals}:{gm.OpponentGoals}; HUD {Text("wfdf")} / {Text("dfdf")}, time {Text("sj")}");
 
         var ed = EventDirector.Instance;
         ed.ToggleInfoPanel();
@@ -145,7 +145,7 @@ public static class Program
         var holder = GameObject.Find("js").GetComponent<MatchResultHolder>();
         Engine.RunUntil(() => holder.matchEnded, 60 * 130);
         Engine.Frames(2);
-        Console.WriteLine($"Match over at {Text("sj")}: {holder.resultText}, player {gm.PlayerWins}, opponent {gm.OpponentWins}, goals {gm.PlayerGoals}:{gm.OpponentGoals}");
+        Console.WriteLine($"Match over at {Text("sj")}: {holder.resultText}, player {gm.PlayerPoints}, opponent {gm.OpponentPoints}, goals {gm.PlayerGoals}:{gm.OpponentGoals}");
         Result();
     }
 

@@ -78,8 +78,8 @@ public class Ball : MonoBehaviour
                 gameObject.GetComponent<AudioSource>().Play();
             }
         }
-        // "zk" blocks: a winner block falls only to an inactive-side ball and scores dffs; a
-        // non-winner falls only to an active-side ball and scores wffs.
+        // "zk" blocks: a winner block falls only to an inactive-side ball and adds to
+        // OpponentPoints; a non-winner falls only to an active-side ball and adds to PlayerPoints.
         if(collision.transform.tag == "zk")
         {
             if (collision.transform.GetComponent<SpawnedObject>().IsWinner)
@@ -102,7 +102,7 @@ public class Ball : MonoBehaviour
                         collision.transform.GetComponent<AudioSource>().Play();
                     }
                     Destroy(collision.gameObject,4f);
-                    GameManager.Manager.OpponentWins++;                
+                    GameManager.Manager.OpponentPoints++;                
                 }
             }
             if (!collision.transform.GetComponent<SpawnedObject>().IsWinner)
@@ -118,7 +118,7 @@ public class Ball : MonoBehaviour
                         collision.transform.GetComponent<AudioSource>().Play();
                     }
                     Destroy(collision.gameObject, 4f);
-                    GameManager.Manager.PlayerWins++;
+                    GameManager.Manager.PlayerPoints++;
                 }
                 if (!IsActiveSide)
                 {
@@ -127,7 +127,7 @@ public class Ball : MonoBehaviour
             }
         }
         // "gsrw" figures follow the same side rule, but they are thrown up and away and also count
-        // in dfjf or wfjf.
+        // in OpponentScore or PlayerScore.
         if(collision.transform.tag == "gsrw")
         {
             if (collision.transform.GetComponent<SpawnedObject>().IsWinner)
@@ -143,7 +143,7 @@ public class Ball : MonoBehaviour
                 collision.transform.GetComponent<Rigidbody>().AddForce(direc * 100, ForceMode.VelocityChange);
                 collision.transform.GetComponent<BoxCollider>().enabled = false;
                 collision.transform.parent.transform.GetComponent<ObjectSpawner>().StartDelayedSpawn();
-                GameManager.Manager.OpponentWins++;
+                GameManager.Manager.OpponentPoints++;
                 GameManager.Manager.OpponentScore++;
                 Destroy(collision.gameObject,4f);
             }
@@ -158,7 +158,7 @@ public class Ball : MonoBehaviour
                 collision.transform.GetComponent<Rigidbody>().AddForce(direc * 100, ForceMode.VelocityChange);
                 collision.transform.GetComponent<BoxCollider>().enabled = false;
                 collision.transform.parent.transform.GetComponent<ObjectSpawner>().StartDelayedSpawn();
-                GameManager.Manager.PlayerWins++;
+                GameManager.Manager.PlayerPoints++;
                 GameManager.Manager.PlayerScore++;
                 Destroy(collision.gameObject,4f);
 

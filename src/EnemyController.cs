@@ -248,7 +248,7 @@ public partial class EnemyController : MonoBehaviour
     }
     /// <summary>
     /// Waits 1 s, then allows the throw. If the player has 3 or more holdTicks, then 1 time in 3,
-    /// and only while the opponent is not behind on wins, it waits a further 3*(holdTicks-2) s (4
+    /// and only while the opponent is not behind on points, it waits a further 3*(holdTicks-2) s (4
     /// ticks gives 6 s). Otherwise holdTicks is cleared at once.
     /// </summary>
     IEnumerator jqyc()
@@ -258,7 +258,7 @@ public partial class EnemyController : MonoBehaviour
         {
             if(Random.Range(0,3)==0)
             {
-                if(GameManager.Manager.OpponentWins>=GameManager.Manager.PlayerWins)
+                if(GameManager.Manager.OpponentPoints>=GameManager.Manager.PlayerPoints)
                 {
                     yield return new WaitForSeconds((3*(GameObject.Find("player").GetComponent<PlayerController>().holdTicks-2)));
                     GameObject.Find("player").GetComponent<PlayerController>().holdTicks=0;

@@ -10,8 +10,8 @@ public class GameManager : MonoBehaviour
     public static GameManager Manager;
     public Sprite[] ToggleSprites;
     public Image SoundToggleImage;
-    public int PlayerWins;
-    public int OpponentWins;
+    public int PlayerPoints;
+    public int OpponentPoints;
     public Text wftext;
     public Text dftext;
     public int PlayerScore;
@@ -78,11 +78,11 @@ public class GameManager : MonoBehaviour
         // Each label is optional because not every scene has it.
         if(wftext!=null)
         {
-            wftext.text="得分:"+PlayerWins;
+            wftext.text="得分:"+PlayerPoints;
         }
         if(dftext!=null)
         {
-            dftext.text="得分:"+OpponentWins;
+            dftext.text="得分:"+OpponentPoints;
         }   
         if(jbstext!=null)
         {

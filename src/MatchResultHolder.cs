@@ -8,7 +8,7 @@ public partial class MatchResultHolder : MonoBehaviour
 {
     public Text TimeText;
     /// <summary>
-    /// hfdf and lfdf are copies of OpponentWins and PlayerWins, refreshed every frame.
+    /// hfdf and lfdf are copies of OpponentPoints and PlayerPoints, refreshed every frame.
     /// </summary>
     private int hfdf;
     private int lfdf;
@@ -31,8 +31,8 @@ public partial class MatchResultHolder : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        lfdf=GameManager.Manager.PlayerWins;
-        hfdf=GameManager.Manager.OpponentWins;
+        lfdf=GameManager.Manager.PlayerPoints;
+        hfdf=GameManager.Manager.OpponentPoints;
         // matchEnded makes reaching WinTarget end the match once. Later frames are ignored.
         if(matchEnded==false)
         {

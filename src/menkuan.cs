@@ -24,19 +24,19 @@ public class menkuan : MonoBehaviour
     {
         if (other.tag == "qiu")
         {
-            // Set per goal in the Inspector: true credits the dffs side, false credits the wffs
-            // side.
+            // Set per goal in the Inspector: true credits OpponentPoints, false credits
+            // PlayerPoints.
             if (IsAlternateScoring)
             {
                 other.transform.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 0);
-                GameManager.Manager.OpponentWins += 3;
+                GameManager.Manager.OpponentPoints += 3;
                 GameManager.Manager.OpponentGoals++;
                 StartCoroutine(ServeBall(other.gameObject));
 
             }
             else
             {
-                GameManager.Manager.PlayerWins += 3;
+                GameManager.Manager.PlayerPoints += 3;
                 GameManager.Manager.PlayerGoals++;
                 other.transform.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 0);
                 StartCoroutine(ServeBall(other.gameObject));

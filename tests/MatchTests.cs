@@ -156,9 +156,9 @@ public class MatchTests
         Assert.DoesNotContain(Gm.dfzk, p => p.GetComponent<SpawnedObject>().IsWinner);
 
         var block = Gm.dfzk[0];
-        int wins = Gm.PlayerWins;
+        int points = Gm.PlayerPoints;
         Hit(block, true);
-        Assert.Equal(wins + 1, Gm.PlayerWins);
+        Assert.Equal(points + 1, Gm.PlayerPoints);
         Assert.True(block.transform.Find("pstx").gameObject.activeSelf);
         Assert.False(block.GetComponent<BoxCollider>().enabled || block.GetComponent<MeshRenderer>().enabled);
         Engine.Frames(245);
@@ -175,16 +175,16 @@ public class MatchTests
         Hit(ownFigure, true);
         Assert.True(ownBlock.GetComponent<BoxCollider>().enabled && ownFigure.GetComponent<BoxCollider>().enabled);
 
-        var scores = (Gm.PlayerWins, Gm.PlayerScore, Gm.OpponentWins, Gm.OpponentScore);
+        var scores = (Gm.PlayerPoints, Gm.PlayerScore, Gm.OpponentPoints, Gm.OpponentScore);
         Hit(Gm.dfzk[1], true);
         Hit(ownFigure, false);
-        Assert.Equal((scores.PlayerWins + 1, scores.PlayerScore + 1, scores.OpponentWins + 1, scores.OpponentScore + 1),
-            (Gm.PlayerWins, Gm.PlayerScore, Gm.OpponentWins, Gm.OpponentScore));
+        Assert.Equal((scores.PlayerPoints + 1, scores.PlayerScore + 1, scores.OpponentPoints + 1, scores.OpponentScore + 1),
+            (Gm.PlayerPoints, Gm.PlayerScore, Gm.OpponentPoints, Gm.OpponentScore));
         Assert.False(ownFigure.GetComponent<Rigidbody>().isKinematic);
         Assert.True(ownFigure.GetComponent<Rigidbody>().velocity.y > 0);
 
         Hit(ownBlock, false);
-        Assert.Equal(scores.OpponentWins + 2, Gm.OpponentWins);
+        Assert.Equal(scores.OpponentPoints + 2, Gm.OpponentPoints);
         Assert.Equal(scores.OpponentScore + 1, Gm.OpponentScore);
     }
 
@@ -194,7 +194,7 @@ public class MatchTests
         OpenMatch();
         Program.Send(Ball, new Vector3(0, -9.68f, -50), new Vector3(0, -9.68f, -60));
         Engine.Frames(10);
-        Assert.Equal((3, 1, 0), (Gm.PlayerWins, Gm.PlayerGoals, Gm.OpponentGoals));
+        Assert.Equal((3, 1, 0), (Gm.PlayerPoints, Gm.PlayerGoals, Gm.OpponentGoals));
         Assert.True(GameObject.Find("dfqk").transform.Find("qmyh").GetComponent<ParticleSystem>().isPlaying);
         Assert.Equal(new Vector3(0, -11.175f, 0), Ball.transform.position);
         Assert.Equal("得分:3", Gm.wftext.text);
@@ -203,7 +203,7 @@ public class MatchTests
 
         Program.Send(Ball, new Vector3(0, -9.68f, 50), new Vector3(0, -9.68f, 60));
         Engine.Frames(10);
-        Assert.Equal((3, 1), (Gm.OpponentWins, Gm.OpponentGoals));
+        Assert.Equal((3, 1), (Gm.OpponentPoints, Gm.OpponentGoals));
     }
 
     [Fact]
@@ -212,7 +212,7 @@ public class MatchTests
         OpenMatch();
         var holder = Game.Find<MatchResultHolder>("js");
         var player = GameObject.Find("player");
-        Gm.PlayerWins = holder.WinTarget;
+        Gm.PlayerPoints = holder.WinTarget;
         Engine.Frame();
         Assert.Equal("胜利", holder.resultText);
         Assert.True(player.GetComponent<Animator>().GetBool("sl"));
@@ -221,7 +221,7 @@ public class MatchTests
         Assert.False(player.GetComponent<PlayerController>().enabled || player.GetComponent<player>().enabled);
 
         // The clock running out later does not decide the match again.
-        (Gm.OpponentWins, holder.TotalTime) = (holder.WinTarget + 5, 1);
+        (Gm.OpponentPoints, holder.TotalTime) = (holder.WinTarget + 5, 1);
         Engine.Frames(62);
         Assert.Equal("胜利", holder.resultText);
         Assert.False(player.GetComponent<Animator>().GetBool("sb"));
@@ -248,7 +248,7 @@ public class MatchTests
         var holder = Game.Find<MatchResultHolder>("js");
         holder.TotalTime = 1;
         Ball.SetActive(false);
-        (Gm.PlayerWins, Gm.OpponentWins) = (player, opponent);
+        (Gm.PlayerPoints, Gm.OpponentPoints) = (player, opponent);
         Engine.Frames(62);
         Assert.Equal(result, holder.resultText);
         Assert.Equal(result == "失败", GameObject.Find("player").GetComponent<Animator>().GetBool("sb"));

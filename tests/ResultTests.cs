@@ -14,8 +14,8 @@ public class ResultTests
         gm.GetComponent<SaveManager>().SavaGame();
         Game.Reload(1);
         var holder = Game.Find<MatchResultHolder>("js");
-        if (win) GameManager.Manager.PlayerWins = holder.WinTarget;
-        else GameManager.Manager.OpponentWins = holder.WinTarget;
+        if (win) GameManager.Manager.PlayerPoints = holder.WinTarget;
+        else GameManager.Manager.OpponentPoints = holder.WinTarget;
         Engine.Frames(2);
         return holder.jsym.GetComponent<ResultScreen>();
     }
