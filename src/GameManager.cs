@@ -95,12 +95,12 @@ public class GameManager : MonoBehaviour
     /// </summary>
     public void ReturnToMenu()
     {
-        gameObject.GetComponent<SaveManager>().SavaGame();
+        gameObject.GetComponent<SaveManager>().SaveGame();
         UnityEngine.SceneManagement.SceneManager.LoadScene(0);
     }
     public void StartGame()
     {
-        gameObject.GetComponent<SaveManager>().SavaGame();
+        gameObject.GetComponent<SaveManager>().SaveGame();
         // The integer Random.Range excludes the upper bound, so the value is between 1 and 9.
         Globe.nextSceneIndex=Random.Range(1,10);
         UnityEngine.SceneManagement.SceneManager.LoadScene("jzym");
@@ -117,7 +117,7 @@ public class GameManager : MonoBehaviour
             SoundOn=true;
             SoundToggleImage.GetComponent<Image>().sprite=ToggleSprites[0];
         }
-        gameObject.GetComponent<SaveManager>().SavaGame();
+        gameObject.GetComponent<SaveManager>().SaveGame();
     }
     public void OpenGroupLink()
     {

@@ -36,7 +36,7 @@ public partial class LoadingScreen : MonoBehaviour
         // name.
         GameManager.Manager.OpponentName = GameManager.Manager.gameObject.GetComponent<PlayerNames>().names[Random.Range(0, GameManager.Manager.gameObject.GetComponent<PlayerNames>().names.Length)];
         dfname.text = GameManager.Manager.OpponentName;
-        GameManager.Manager.gameObject.GetComponent<SaveManager>().SavaGame() ;
+        GameManager.Manager.gameObject.GetComponent<SaveManager>().SaveGame() ;
         loadingSlider.value = 0;
         // The load only starts in the scene named "jzym"; anywhere else operation stays null and
         // the later reads of progress in Update would fail.

@@ -84,7 +84,7 @@ public partial class ResultScreen : MonoBehaviour
         MatchCountTexts[0].text = GameManager.Manager.PlayerGoals.ToString();
         MatchCountTexts[1].text = GameManager.Manager.OpponentGoals.ToString();
         // Saves after the experience and level changes above.
-        GameManager.Manager.gameObject.GetComponent<SaveManager>().SavaGame();
+        GameManager.Manager.gameObject.GetComponent<SaveManager>().SaveGame();
     }
 
     // Update is called once per frame

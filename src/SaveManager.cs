@@ -25,7 +25,7 @@ public class SaveManager : MonoBehaviour
         save.Experience = GameManager.Manager.Experience;//经验
         return save;
     }
-    public void SavaGame()//保存游戏
+    public void SaveGame()//保存游戏
     {
         Save save = CreateSaveGameObject();
         string json = JsonUtility.ToJson(save);

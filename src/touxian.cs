@@ -42,6 +42,6 @@ public partial class touxian : MonoBehaviour
     {
         txym.SetActive(false);
         // Closing the list is what saves the chosen avatar.
-        GameManager.Manager.gameObject.GetComponent<SaveManager>().SavaGame();
+        GameManager.Manager.gameObject.GetComponent<SaveManager>().SaveGame();
     }
 }

@@ -53,7 +53,7 @@ public class MenuTests
         Game.Find<InputField>("srk").text = "Ann";
         Engine.Frame();
         Assert.Equal(("Ann", "Ann"), (Game.Find<Text>("name").text, GameManager.Manager.rwname));
-        GameManager.Manager.GetComponent<SaveManager>().SavaGame();
+        GameManager.Manager.GetComponent<SaveManager>().SaveGame();
 
         Game.Reload(0);
         Assert.Equal("Ann", Game.Find<InputField>("srk").text);
@@ -65,7 +65,7 @@ public class MenuTests
         Game.Open(0);
         GameManager.Manager.dengji = 3;
         GameManager.Manager.Experience = 45;
-        GameManager.Manager.GetComponent<SaveManager>().SavaGame();
+        GameManager.Manager.GetComponent<SaveManager>().SaveGame();
         Game.Reload(0);
         Assert.Equal("等级：3", Game.Find<Text>("dj").text);
         Assert.Equal(0.45f, Game.Find<Slider>("jyt").value, 3);

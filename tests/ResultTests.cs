@@ -11,7 +11,7 @@ public class ResultTests
         Game.Open(0);
         var gm = GameManager.Manager;
         (gm.dengji, gm.Experience, gm.rwname, gm.AvatarIndex) = (level, experience, "Ann", 1);
-        gm.GetComponent<SaveManager>().SavaGame();
+        gm.GetComponent<SaveManager>().SaveGame();
         Game.Reload(1);
         var holder = Game.Find<MatchResultHolder>("js");
         if (win) GameManager.Manager.PlayerPoints = holder.WinTarget;

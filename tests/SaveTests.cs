@@ -19,7 +19,7 @@ public class SaveTests
         gm.dengji = 4;
         gm.OpponentName = "Bob";
         gm.Experience = 55;
-        gm.GetComponent<SaveManager>().SavaGame();
+        gm.GetComponent<SaveManager>().SaveGame();
 
         Game.Reload(0);
         gm = GameManager.Manager;
