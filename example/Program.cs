@@ -169,7 +169,7 @@ public static class Program
         var other = Find<lwplayer>("wj2");
         var qiu = GameObject.Find("qiu");
         var manager = Manager.manager;
-        Console.WriteLine($"Sides: host {(host.IsPositiveSide ? "+z" : "-z")}, other {(other.IsPositiveSide ? "+z" : "-z")}; lobby hidden {!LobbyUI.instan.joinDone.activeSelf}");
+        Console.WriteLine($"Sides: host {(host.IsPositiveSide ? "+z" : "-z")}, other {(other.IsPositiveSide ? "+z" : "-z")}; lobby hidden {!LobbyUI.instance.joinDone.activeSelf}");
         Drag(0, 30, -10, 25);
         Console.WriteLine($"Dragged the host's player to {host.transform.position}");
 

@@ -8,7 +8,7 @@ public partial class lwplayer : NetworkBehaviour {
     private void Start() {
         youshou = gameObject.transform.Find("Armature").transform.Find("Bone_R").transform.Find("Bone_R.001").transform.Find("Bone_R.002").gameObject;
         jiantou = gameObject.transform.Find("Canvas").transform.gameObject;
-        LobbyUI.instan.joinDone.SetActive(false);
+        LobbyUI.instance.joinDone.SetActive(false);
 
 
         // The side is chosen from the spawn z. Positive side faces 180° and stays in z 10..50, the

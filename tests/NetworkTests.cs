@@ -24,7 +24,7 @@ public class NetworkTests
     public void PlayersTakeTheirSidesAndTheLocalOneIsDraggedInsideItsHalf()
     {
         OpenMatch(2);
-        Assert.False(LobbyUI.instan.joinDone.activeSelf);
+        Assert.False(LobbyUI.instance.joinDone.activeSelf);
         Assert.Equal((true, false), (Host.IsPositiveSide, Other.IsPositiveSide));
         Assert.Equal(180, Host.transform.eulerAngles.y, 2);
         Assert.Equal((10, 50, -50, -10), (Host.ZMinLimit, Host.ZMaxLimit, Other.ZMinLimit, Other.ZMaxLimit));
