@@ -15,7 +15,7 @@ public partial class MatchResultHolder : MonoBehaviour
     public int TotalTime=120;
     public int WinTarget=20;
     public string resultText;
-    private int mumite;
+    private int minute;
     private int second;
     public Camera endCamera;
     public bool matchEnded;
@@ -49,7 +49,7 @@ public partial class MatchResultHolder : MonoBehaviour
         }
     }
     /// <summary>
-    /// Ticks once a second. At 0, LoadScene decides the result by score unless the match has
+    /// Ticks once a second. At 0, DecideByScore decides the result unless the match has
     /// already ended. Display example: 75 gives "01:15" and 5 gives "00:05". The leading "0"
     /// assumes fewer than 10 minutes.
     /// </summary>
@@ -62,18 +62,17 @@ public partial class MatchResultHolder : MonoBehaviour
             TimeText.text="Time:"+TotalTime;
             if(TotalTime<=0&&matchEnded==false)
             {
-                LoadScene();
+                DecideByScore();
             }
-            mumite=TotalTime/60;           
+            minute=TotalTime/60;           
             second=TotalTime%60;
-            string localMinutesText=mumite.ToString();
             if(second>=10)
             {
-                TimeText.text="0"+mumite+":"+second;
+                TimeText.text="0"+minute+":"+second;
             }
             else
             {
-                TimeText.text="0"+mumite+":0"+second;
+                TimeText.text="0"+minute+":0"+second;
             }
         }
         // Once time has run out, waits for matchEnded and then locks the player's controls.
@@ -88,7 +87,7 @@ public partial class MatchResultHolder : MonoBehaviour
     /// <summary>
     /// The higher score wins and equal scores are a draw. This always sets matchEnded.
     /// </summary>
-    private void LoadScene()
+    private void DecideByScore()
     {
         if(lfdf>hfdf)
         {
