@@ -137,15 +137,15 @@ public partial class EnemyController : MonoBehaviour
                         break;
                     }
                     // An sjrqd target is taken without checking its collider.
-                    bool iwer=false;
+                    bool isRandomPoint=false;
                     for(int i=0;i<sjrqd.Length;i++)
                     {
                         if(renqiumb==sjrqd[i])
                         {
-                            iwer=true;
+                            isRandomPoint=true;
                         }
                     }
-                    if(iwer)
+                    if(isRandomPoint)
                     {
                         break;
                     }
