@@ -260,7 +260,7 @@ public partial class EnemyController : MonoBehaviour
             {
                 if(GameManager.Manager.OpponentPoints>=GameManager.Manager.PlayerPoints)
                 {
-                    yield return new WaitForSeconds((3*(GameObject.Find("player").GetComponent<PlayerController>().holdTicks-2)));
+                    yield return new WaitForSeconds(3*(GameObject.Find("player").GetComponent<PlayerController>().holdTicks-2));
                     GameObject.Find("player").GetComponent<PlayerController>().holdTicks=0;
                 }
             }

@@ -77,8 +77,7 @@ public partial class ResultScreen : MonoBehaviour
         }
         PlayerLevelTexts[1].text = "等级：" + dfdj;
         // Divide by a float so the 0 to 100 experience value becomes a 0 to 1 slider value.
-        float jy = GameManager.Manager.Experience/100f;
-        ExpSliders[0].GetComponent<Slider>().value = jy;
+        ExpSliders[0].GetComponent<Slider>().value = GameManager.Manager.Experience/100f;
         ScoreTexts[0].text = GameManager.Manager.PlayerScore.ToString();
         ScoreTexts[1].text = GameManager.Manager.OpponentScore.ToString();
         MatchCountTexts[0].text = GameManager.Manager.PlayerGoals.ToString();

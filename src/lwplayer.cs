@@ -167,18 +167,18 @@ public partial class lwplayer : NetworkBehaviour {
                 jiantou.SetActive(true);
                 if (Vector3.Dot(transform.right, qiu.transform.position - transform.position) > 0) {
                     if (Vector3.Dot(transform.forward, qiu.transform.position - transform.position) > 0) {
-                        jiantou.gameObject.transform.localRotation = Quaternion.Euler(new Vector3(0, (180 + jd), 0));
+                        jiantou.gameObject.transform.localRotation = Quaternion.Euler(new Vector3(0, 180 + jd, 0));
                     }
                     else {
-                        jiantou.gameObject.transform.localRotation = Quaternion.Euler(new Vector3(0, (360 - jd), 0));
+                        jiantou.gameObject.transform.localRotation = Quaternion.Euler(new Vector3(0, 360 - jd, 0));
                     }
                 }
                 else {
                     if (Vector3.Dot(transform.forward, qiu.transform.position - transform.position) > 0) {
-                        jiantou.gameObject.transform.localRotation = Quaternion.Euler(new Vector3(0, (180 - jd), 0));
+                        jiantou.gameObject.transform.localRotation = Quaternion.Euler(new Vector3(0, 180 - jd, 0));
                     }
                     else {
-                        jiantou.gameObject.transform.localRotation = Quaternion.Euler(new Vector3(0, (jd), 0));
+                        jiantou.gameObject.transform.localRotation = Quaternion.Euler(new Vector3(0, jd, 0));
 
                     }
 
@@ -206,7 +206,7 @@ public partial class lwplayer : NetworkBehaviour {
 
             qiu = collision.gameObject;
             jieqiuwz = gameObject.transform.position;
-            qiu.GetComponent<NetworkBallController>().CallCmdjieqiu(IsPositiveSide, (youshou), (jieqiuwz));
+            qiu.GetComponent<NetworkBallController>().CallCmdjieqiu(IsPositiveSide, youshou, jieqiuwz);
 
 
         }
@@ -317,7 +317,7 @@ public partial class lwplayer : NetworkBehaviour {
             Debug.LogError("Command CmdSendToServer called on client.");
         }
         else {
-            ((lwplayer)((object)obj)).CmdSendToServer(reader.ReadVector3());
+            ((lwplayer)obj).CmdSendToServer(reader.ReadVector3());
         }
     }
 
