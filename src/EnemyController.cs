@@ -290,7 +290,7 @@ public partial class EnemyController : MonoBehaviour
             }
             jieqiuwz=gameObject.transform.position;
             // Velocity is zeroed so the held ball does not keep its incoming speed.
-            qiu.GetComponent<Rigidbody>().velocity=new Vector3(0,0,0);
+            qiu.GetComponent<Rigidbody>().velocity=Vector3.zero;
             StartCoroutine(jqyc());
         }
     }

@@ -25,7 +25,7 @@ public class GoalTrigger : MonoBehaviour {
             // false, it adds WhiteScore and pushes along -z.
             if (reverseDirection)
             {
-                other.transform.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 0);
+                other.transform.GetComponent<Rigidbody>().velocity = Vector3.zero;
                 other.transform.GetComponent<Rigidbody>().AddForce(Vector3.forward * 200, ForceMode.Impulse);
                 Manager.manager.SyncedDarkScore+=3;
                 StartCoroutine(ResetBallRoutine(other.gameObject));
@@ -34,7 +34,7 @@ public class GoalTrigger : MonoBehaviour {
             else
             {
                 Manager.manager.SyncedWhiteScore += 3;
-                other.transform.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 0);
+                other.transform.GetComponent<Rigidbody>().velocity = Vector3.zero;
                 other.transform.GetComponent<Rigidbody>().AddForce(-Vector3.forward * 200, ForceMode.Impulse);
                 StartCoroutine(ResetBallRoutine(other.gameObject));
                 Debug.Log("1110");
@@ -57,7 +57,7 @@ public class GoalTrigger : MonoBehaviour {
             ball.GetComponent<NetworkBallController>().isPositiveSide = true;
         }
         yield return new WaitForSeconds(2);
-        ball.transform.GetComponent<Rigidbody>().velocity=new Vector3(0,0,0);
+        ball.transform.GetComponent<Rigidbody>().velocity=Vector3.zero;
         ball.gameObject.transform.position = new Vector3(0, -11.175f, 0);
         yield return new WaitForSeconds(2);
         ball.GetComponent<Rigidbody>().AddRelativeForce(new Vector3(Random.Range(-1f, 1f), 0, Random.Range(-1f, 1f)).normalized * 200, ForceMode.Impulse);

@@ -85,7 +85,7 @@ public class NetworkBallController : NetworkBehaviour {
             isPositiveSide = collision.transform.GetComponent<lwplayer>().IsPositiveSide;
             if (!collision.transform.GetComponent<lwplayer>().HasBall)
             {
-                gameObject.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 0);
+                gameObject.GetComponent<Rigidbody>().velocity = Vector3.zero;
                 // The ball is placed 6 units further from z = 0 than the player. For example,
                 // player z 10 gives 16, and player z -4 gives -10.
                 if (collision.transform.position.z > 0)
@@ -162,7 +162,7 @@ public class NetworkBallController : NetworkBehaviour {
     public void CallCmdjieqiu(bool side, GameObject hand, Vector3 catchPoint)
     {
         isPositiveSide = side;
-        gameObject.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 0);
+        gameObject.GetComponent<Rigidbody>().velocity = Vector3.zero;
         if (catchPoint.z > 0)
         {
             lockedPosition = new Vector3(catchPoint.x, gameObject.transform.position.y, catchPoint.z + 6);
@@ -192,14 +192,14 @@ public class NetworkBallController : NetworkBehaviour {
         {
             Debug.Log("111");
             Manager.manager.SyncedDarkScore += 3;
-            gameObject.transform.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 0);
+            gameObject.transform.GetComponent<Rigidbody>().velocity = Vector3.zero;
             StartCoroutine(GoalResetRoutine());
         }
         if (name == "dfmenkuan")
         {
             Debug.Log("111");
             Manager.manager.SyncedWhiteScore += 3;
-            gameObject.transform.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 0);
+            gameObject.transform.GetComponent<Rigidbody>().velocity = Vector3.zero;
             StartCoroutine(GoalResetRoutine());
         }
     }

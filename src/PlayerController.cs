@@ -81,7 +81,7 @@ public partial class PlayerController : MonoBehaviour
         // jd is the angle in degrees between the ball offset and the z axis, from 0 to 90, taken
         // from absolute offsets. For example, a ball straight to the side gives 90. The dot
         // products below pick the quadrant to turn this into a full arrow yaw.
-        float jd=Mathf.Atan2(Mathf.Abs(wx),Mathf.Abs(wz))*180f/Mathf.PI;
+        float jd=Mathf.Atan2(Mathf.Abs(wx),Mathf.Abs(wz))*Mathf.Rad2Deg;
         if(hasBall==true)
         {
             jiantou.SetActive(true);
@@ -125,7 +125,7 @@ public partial class PlayerController : MonoBehaviour
                 qiu.GetComponent<TrailRenderer>().material.color=qiu.GetComponent<Ball>().SideMaterials[0].color;
             }
             jieqiuwz=gameObject.transform.position;
-            qiu.GetComponent<Rigidbody>().velocity=new Vector3(0,0,0);
+            qiu.GetComponent<Rigidbody>().velocity=Vector3.zero;
         }
     }
 }

@@ -13,7 +13,7 @@ public class RotatingHalo : MonoBehaviour
 
     void Update()
     {
-        transform.RotateAround(gameObject.transform.position, new Vector3(-1, 0, 0), 6);
+        transform.RotateAround(gameObject.transform.position, Vector3.left, 6);
         // Requires a Ball on the parent with at least two SideMaterials, unlike Ball, which checks
         // for an empty array.
         if(gameObject.transform.parent.GetComponent<Ball>().IsActiveSide)

@@ -31,7 +31,7 @@ public partial class lwplayer : NetworkBehaviour {
 
         if (gameObject.transform.position.z < 0) {
             IsPositiveSide = false;
-            gameObject.transform.eulerAngles = new Vector3(0, 0, 0);
+            gameObject.transform.eulerAngles = Vector3.zero;
             XMaxLimit = 24;
             XMaxReset = 23;
 
@@ -160,7 +160,7 @@ public partial class lwplayer : NetworkBehaviour {
             // This is the angle in degrees between the ball direction and the z axis, always 0..90
             // because both deltas are absolute. For dx = dz it is 45. The dot products below pick
             // the quadrant.
-            float jd = Mathf.Atan2(Mathf.Abs(dx), Mathf.Abs(dz)) * 180 / Mathf.PI;
+            float jd = Mathf.Atan2(Mathf.Abs(dx), Mathf.Abs(dz)) * Mathf.Rad2Deg;
 
 
             if (HasBall) {

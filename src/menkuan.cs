@@ -28,7 +28,7 @@ public class menkuan : MonoBehaviour
             // PlayerPoints.
             if (IsAlternateScoring)
             {
-                other.transform.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 0);
+                other.transform.GetComponent<Rigidbody>().velocity = Vector3.zero;
                 GameManager.Manager.OpponentPoints += 3;
                 GameManager.Manager.OpponentGoals++;
                 StartCoroutine(ServeBall(other.gameObject));
@@ -38,7 +38,7 @@ public class menkuan : MonoBehaviour
             {
                 GameManager.Manager.PlayerPoints += 3;
                 GameManager.Manager.PlayerGoals++;
-                other.transform.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 0);
+                other.transform.GetComponent<Rigidbody>().velocity = Vector3.zero;
                 StartCoroutine(ServeBall(other.gameObject));
             }
             // Needs a child named "qmyh" carrying a ParticleSystem, or Find returns null and this
@@ -73,7 +73,7 @@ public class menkuan : MonoBehaviour
                 ball.GetComponent<TrailRenderer>().material.color = ball.GetComponent<Ball>().SideMaterials[0].color;
             }      
         }
-        ball.transform.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 0);
+        ball.transform.GetComponent<Rigidbody>().velocity = Vector3.zero;
         ball.gameObject.transform.position = new Vector3(0, -11.175f, 0);
         yield return new WaitForSeconds(2);
         // The direction is random in the horizontal plane and the speed change is a fixed 200. If
