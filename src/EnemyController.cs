@@ -2,7 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-public partial class EnemyController : MonoBehaviour
+public class EnemyController : MonoBehaviour
 {
     public bool hasBall;
     public bool shootReady;

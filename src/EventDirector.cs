@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-public partial class EventDirector : MonoBehaviour
+public class EventDirector : MonoBehaviour
 {
     /// <summary>
     /// Set in Awake so other scripts can reach this director from their own Start; a later instance

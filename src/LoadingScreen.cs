@@ -11,7 +11,7 @@ public class Globe
     public static int nextSceneIndex;
 }
 
-public partial class LoadingScreen : MonoBehaviour
+public class LoadingScreen : MonoBehaviour
 {
     public Slider loadingSlider;
     public Text loadingText;

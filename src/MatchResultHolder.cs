@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 
-public partial class MatchResultHolder : MonoBehaviour
+public class MatchResultHolder : MonoBehaviour
 {
     public Text TimeText;
     /// <summary>

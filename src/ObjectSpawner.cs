@@ -2,7 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-public partial class ObjectSpawner : MonoBehaviour
+public class ObjectSpawner : MonoBehaviour
 {
     /// <summary>
     /// Chooses which GameManager array receives the spawned figure: wfzk when true, dfzk when

@@ -3,7 +3,7 @@ using UnityEngine;
 
 
 
-public partial class PieceSpawner : MonoBehaviour
+public class PieceSpawner : MonoBehaviour
 {
     public bool IsPositiveSide;
     public int pieceIndex;

@@ -2,7 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-public partial class PlayerController : MonoBehaviour
+public class PlayerController : MonoBehaviour
 {
     public bool hasBall;
     public float holdTimer;

@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public partial class ResultScreen : MonoBehaviour
+public class ResultScreen : MonoBehaviour
 {
     public Image[] PlayerAvatarImages;
     public Image[] TeamAvatarImages;

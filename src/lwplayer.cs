@@ -4,7 +4,7 @@ using System.Runtime.InteropServices;
 using UnityEngine;
 using UnityEngine.Networking;
 
-public partial class lwplayer : NetworkBehaviour {
+public class lwplayer : NetworkBehaviour {
     private void Start() {
         youshou = gameObject.transform.Find("Armature").transform.Find("Bone_R").transform.Find("Bone_R.001").transform.Find("Bone_R.002").gameObject;
         jiantou = gameObject.transform.Find("Canvas").transform.gameObject;

@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public partial class player : MonoBehaviour
+public class player : MonoBehaviour
 {
     public Camera GameCamera;
     private Vector3 scdj;

@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public partial class touxian : MonoBehaviour
+public class touxian : MonoBehaviour
 {
     public Sprite[] AvatarSprites;//头像列表
     public GameObject txym;
